@@ -338,7 +338,6 @@ public class ControllerSolution : MonoBehaviour
                 Debug.Log("asdf");
                 if (erster == true)
                 {
-                    arrowBewegen();
                     NachziehListeFüllenErster(col);
                     node1 = col;
                     Renderer r1 = node1.GetComponent<Renderer>();
@@ -441,9 +440,12 @@ public class ControllerSolution : MonoBehaviour
                 LinesAbgefahren.Add(vonZu, 0);
                 schauenObVerloren();
                 // The next required line is picked only after the end check and before the arrow
-                // is moved.
+                // is moved; after the last line there is none.
                 ö++;
-                arrowBewegen();
+                if (ö < level.LineL.Count)
+                {
+                    arrowBewegen();
+                }
                 Renderer r = node2.GetComponent<Renderer>();
                 r.material = black;
                 Renderer r4 = node1.GetComponent<Renderer>();
@@ -606,7 +608,10 @@ public class ControllerSolution : MonoBehaviour
         // checks run.
         if (ersterGesetzt == true)
         {
-            if (level.LineL[ö].From > level.LineL[ö].To)
+            if (ö == level.LineL.Count)
+            {
+            }
+            else if (level.LineL[ö].From > level.LineL[ö].To)
             {
 
                 string path = (level.LineL[ö].From + "to" + level.LineL[ö].To);
