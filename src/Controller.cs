@@ -85,8 +85,8 @@ public class Controller : MonoBehaviour {
                 
 
         if (i == 0) {
-            // linesAmount was already reduced for the move just made, so a value of 1 or less
-            // means every line is used.
+            // linesAmount is reduced only after this check, so a value of 1 or less means the
+            // move just made used the last line.
             if (linesAmount <= 1)
             {
                 int key = PlayerPrefs.GetInt("levelNumber");
@@ -207,8 +207,6 @@ public class Controller : MonoBehaviour {
 
             if (GameObject.Find(vonZu) != null) {
                 if (!LinesAbgefahren.ContainsKey(vonZu)) {
-                    // Takes the move off the remaining line count before the win or loss check.
-                    linesAmount--;
                     for (int i2 = 0; i2 < (Knotenamount + 2); i2++)
                     {
                         string vonZu1;
@@ -244,6 +242,8 @@ public class Controller : MonoBehaviour {
                     // at the new node.
                     LinesAbgefahren.Add(vonZu, 0);
                     schauenObVerloren();
+                    // Takes the move off the remaining line count after the win or loss check.
+                    linesAmount--;
                     Renderer n1 = node2.GetComponent<Renderer>();
                     n1.material = black;
                     Renderer n2 = node1.GetComponent<Renderer>();
