@@ -21,9 +21,16 @@ public static partial class Host
         while ((line = input.ReadLine()) != null)
         {
             string[] w = line.Split('#')[0].Split(' ', StringSplitOptions.RemoveEmptyEntries);
-            if (w.Length > 0)
+            try
             {
-                Command(w);
+                if (w.Length > 0)
+                {
+                    Command(w);
+                }
+            }
+            catch (Exception e) when (e is NullReferenceException || e is FormatException || e is IndexOutOfRangeException)
+            {
+                Engine.Out.WriteLine("cannot do: " + line);
             }
         }
     }
