@@ -48,7 +48,7 @@ public static partial class Host
     static void MouseAt(Vector3 world)
     {
         Input.mouseHeld = true;
-        Input.mousePosition = UnityEngine.Camera.main.WorldToScreenPoint(world);
+        Input.mousePosition = Camera.main.WorldToScreenPoint(world);
     }
 
     static void Command(string[] w)
@@ -117,14 +117,7 @@ public static partial class Host
             var m = s.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public);
             if (m != null)
             {
-                try
-                {
-                    m.Invoke(s, m.GetParameters().Select(p => p.DefaultValue).ToArray());
-                }
-                catch (TargetInvocationException e)
-                {
-                    Engine.Out.WriteLine("exception in " + s.GetType().Name + "." + method + ": " + e.InnerException.Message);
-                }
+                Engine.Call(s, method, m.GetParameters().Select(p => p.DefaultValue).ToArray());
                 return;
             }
         }

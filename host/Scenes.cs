@@ -34,7 +34,7 @@ public static partial class Host
         return script;
     }
 
-    static GameObject Camera(float x, float z)
+    static GameObject MainCamera(float x, float z)
     {
         var g = Obj("Main Camera", x, 10, z);
         g.AddComponent<Camera>();
@@ -87,7 +87,7 @@ public static partial class Host
     {
         Engine.Scenes["MWStart"] = () =>
         {
-            Camera(0, 0);
+            MainCamera(0, 0);
             Add<MWStart>("MWStart").x = 2;
             var sound = Add<Sound>("Sound");
             sound.startClip = new AudioClip("start");
@@ -96,7 +96,7 @@ public static partial class Host
         };
         Engine.Scenes["Start"] = () =>
         {
-            Camera(0, 0);
+            MainCamera(0, 0);
             Add<StartS>("StartS");
             var s = Add<Settings>("Settings");
             s.SettingsCanvas = C("SettingsCanvas");
@@ -117,7 +117,7 @@ public static partial class Host
             reader.number = Number();
             reader.Line = Body("Line", "black");
             reader.Lock = Engine.Prefab(Obj("Lock"));
-            var cam = Camera(0, 0);
+            var cam = MainCamera(0, 0);
             cam.AddComponent<Rigidbody>();
             var move = cam.AddComponent<MoveCamera>();
             move.width = 10;
@@ -145,7 +145,7 @@ public static partial class Host
             ("maxVerbindungsA", 4), ("knotenMinimumDistance", 1.5f), ("linemaximumDistance", 10f) };
         Engine.Scenes["LCreator"] = () =>
         {
-            Camera(5, 5);
+            MainCamera(5, 5);
             var creator = Inspector(Add<LCreator>("LCreator"), editor);
             creator.node = Node("node");
             creator.LineGG = Body("line");
@@ -153,7 +153,7 @@ public static partial class Host
         };
         Engine.Scenes["LevelCreator2"] = () =>
         {
-            Camera(5, 5);
+            MainCamera(5, 5);
             var move = Pointer("pointer").gameObject.AddComponent<MovePoints2>();
             move.KnotenAmount = 8;
             move.LinesAmount = 10;
@@ -164,7 +164,7 @@ public static partial class Host
         };
         Engine.Scenes["LevelOverview"] = () =>
         {
-            Camera(5, 5);
+            MainCamera(5, 5);
             var overview = Add<LevelOverview>("LevelOverview");
             overview.number = Number();
             overview.blackCircle = Node("blackCircle", "black");
@@ -180,7 +180,7 @@ public static partial class Host
 
     static void Level(string scene)
     {
-        Camera(5, 5);
+        MainCamera(5, 5);
         var read = Add<ReadLevel>("ReadLevel");
         read.KnotenG = Node("Knoten");
         read.LineG = Body("Line");

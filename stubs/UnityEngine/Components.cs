@@ -77,8 +77,7 @@ namespace UnityEngine
         public const float unitsPerPixel = 0.02f;
         internal Vector3? last;
 
-        public static Camera main => Engine.objects.Where(o => o.active && !o.destroyed)
-            .Select(o => o.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled);
+        public static Camera main => Engine.Objects.Select(o => o.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled);
 
         /// <summary>Its movement over the last frame, per second.</summary>
         public Vector3 velocity { get; internal set; }

@@ -85,7 +85,7 @@ namespace UnityEngine
         }
 
         /// <summary>Calls a script's method by name if it has one; an exception is printed as one line.</summary>
-        static void Call(MonoBehaviour s, string method, params object[] args)
+        public static void Call(MonoBehaviour s, string method, params object[] args)
         {
             var m = s.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
             if (m == null)
@@ -109,7 +109,7 @@ namespace UnityEngine
             {
                 Call(s, "Update");
             }
-            foreach (var b in objects.ToList().Where(o => o.active && !o.destroyed).SelectMany(o => o.components.OfType<Rigidbody>()))
+            foreach (var b in Objects.SelectMany(o => o.components.OfType<Rigidbody>()))
             {
                 var p = b.transform.position;
                 b.transform.position = new Vector3(p.x + b.velocity.x * Time.deltaTime, p.y + b.velocity.y * Time.deltaTime, p.z + b.velocity.z * Time.deltaTime);
@@ -140,7 +140,7 @@ namespace UnityEngine
         /// <summary>Sends OnTriggerEnter to the scripts of both objects when two enabled colliders begin to overlap.</summary>
         static void Triggers()
         {
-            var cols = objects.Where(o => o.active && !o.destroyed).SelectMany(o => o.components.OfType<Collider>()).Where(c => c.enabled).ToList();
+            var cols = Objects.SelectMany(o => o.components.OfType<Collider>()).Where(c => c.enabled).ToList();
             var now = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < cols.Count; i++)
             {

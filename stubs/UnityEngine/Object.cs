@@ -79,7 +79,7 @@ namespace UnityEngine
         }
 
         /// <summary>The first active object of the current scene with that name, or null.</summary>
-        public static GameObject Find(string name) => Engine.objects.FirstOrDefault(o => o.active && !o.destroyed && o.name == name);
+        public static GameObject Find(string name) => Engine.Objects.FirstOrDefault(o => o.name == name);
     }
 
     public class Transform
