@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// One field point: its logical x/z position plus the spawned prefab clone named by its index.
 /// </summary>
-public class Knoten : MonoBehaviour {
+public class Knoten {
 
 	public float xPosition;		//alle werte sind als public deklariert um jede**r Entwickler**in die Benutzung zu ermöglichen
 	public float zPosition;
@@ -11,7 +11,7 @@ public class Knoten : MonoBehaviour {
 
 
 	public Knoten(GameObject node, float xPos, float zPos, int number){
-		bla = (GameObject)Instantiate (node);
+		bla = (GameObject)Object.Instantiate (node);
 		// The index as name is how lines and the save code find this node again.
 		bla.name = number.ToString ();
 		xPosition = xPos;

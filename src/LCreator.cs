@@ -125,14 +125,16 @@ public class LCreator : MonoBehaviour {
 		
 	/// <summary>
 	/// Rejection sampling: a spot is redrawn until it is at least minimumDistance from every
-	/// earlier node; a distance too big for the field never ends.
+	/// earlier node, for at most 1000 tries.
 	/// </summary>
 	public static void CreateKnoten(float width, float height, int knotenAmount,float minimumDistance, GameObject node){  //erschafft knoten
 	
 		for (int x = 0; x < knotenAmount; x++) {	//eine for schlaufe für jeden knoten denn es erzeugen soll ist
 			bool minimumDistGood = false;
+			int schutzNloop = 0;
 			KnotenA [x] = new Knoten (node, 0, 0, x); //erschaffung des knotens selber
 			while (!minimumDistGood) {			//while schleife falls die distanz nicht passt
+				schutzNloop++;
 				minimumDistGood = true;
 				float tempx = (float)random.NextDouble() * width;		//erzeugt temporäre x und z wert
 				float tempz = (float)random.NextDouble() * height;
@@ -144,6 +146,11 @@ public class LCreator : MonoBehaviour {
 						minimumDistGood = false;		//fallsder test falsch ist... repeat
 					}
 				}		
+				// After 1000 tries the last spot is kept, so a field too small for the distance
+				// cannot hang.
+				if (schutzNloop > 1000) {
+					minimumDistGood = true;
+				}
 			}
 		}
 	}
@@ -214,9 +221,10 @@ public class LCreator : MonoBehaviour {
 
 				VerbindungA [x] = new Line (counter1, to, lineG);	//erstellt die logik hinter dieser line 
 
-				// This branch neither checks for a duplicate nor counts connections; a repeated
-				// pair makes Add throw.
+				// This branch does not check for a duplicate; a repeated pair makes Add throw.
 				KnotenD.Add (VerbindungA [x], 0);		//generiert kleine statistiken							
+				bisherigeVerbindungen [counter1]++;
+				bisherigeVerbindungen [to]++;
 				abgeFahren [to] = true;			//gebe zurück dass die found ding abgefahren wurde
 				counter1 = to;				//move zum nächsten counter1 der eins jetzt das found ding ist
 			}
@@ -227,7 +235,7 @@ public class LCreator : MonoBehaviour {
 				while (AmountGood != true) {	/*#####HICHER EINFACHHEITTTTTT#############*/
 					n++;		//erhöht eine loop funktion um viel loops in viel small steps loop aalll doooaaa loooooop
 					int to = 0;		//irgendein dude der später sagt wo verbindet ist ihm eigentlich scheißegal
-					if (n < nochNichtAbgefahren ()) {	//nizi sagt dass die loops n kleiner als die nochnichtabgefahren sind
+					if (n <= nochNichtAbgefahren ()) {	//nizi sagt dass die loops n kleiner als die nochnichtabgefahren sind
 						gibNochNichtAbgefahren (out to, n);
 					} else {				//oder sagt okidok ich will das steht bis zum schluuuusssss    
 						// Once the unvisited list is used up, counterPasst stays false for the
@@ -239,7 +247,7 @@ public class LCreator : MonoBehaviour {
 
 					// Rejects self loops, existing lines and nodes already at the connection
 					// limit; with no valid target this loop never ends.
-					if (to == counter1 || KnotenD.ContainsKey (l) || maxVerbindungsA < bisherigeVerbindungen [to] || linienÜberschneiden(counter1,to) == true) {
+					if (to == counter1 || KnotenD.ContainsKey (l) || maxVerbindungsA <= bisherigeVerbindungen [to] || linienÜberschneiden(counter1,to) == true) {
 						AmountGood = false;
 					} else {
 						gemachteVerbindungen++;
@@ -249,6 +257,7 @@ public class LCreator : MonoBehaviour {
 						CreateLineGameobject (counter1, to);
 						abgeFahren [to] = true;
 						bisherigeVerbindungen [to]++;
+						bisherigeVerbindungen [counter1]++;
 						counter1 = to;
 					}
 				}
@@ -264,7 +273,7 @@ public class LCreator : MonoBehaviour {
 
 					Line l = new Line (counter1, to, lineG);
 
-					if (to == counter1 || KnotenD.ContainsKey (l) ||tooFar (maxLength, counter1, to) == true || maxVerbindungsA < bisherigeVerbindungen [to] || linienÜberschneiden(counter1,to) == true) {
+					if (to == counter1 || KnotenD.ContainsKey (l) ||tooFar (maxLength, counter1, to) == true || maxVerbindungsA <= bisherigeVerbindungen [to] || linienÜberschneiden(counter1,to) == true) {
 						AmountGood = false;
 					} else {
 						gemachteVerbindungen++;
@@ -277,6 +286,7 @@ public class LCreator : MonoBehaviour {
 
 						abgeFahren [to] = true;
 						bisherigeVerbindungen [to]++;
+						bisherigeVerbindungen [counter1]++;
 						counter1 = to;
 
 
@@ -318,8 +328,8 @@ public class LCreator : MonoBehaviour {
 		ZusatzStatic = zusatz;
 
 	
-		// A scene copy of the line prefab is what later lines are cloned from.
-		LineG = (GameObject)Instantiate (LineGG);	// hilfsvariable um den refferenz errors gute warten zu lassen
+		// Later lines are cloned from the line prefab itself, so no stray copy stays in the scene.
+		LineG = LineGG;	// hilfsvariable um den refferenz errors gute warten zu lassen
 
 
 		CreateLevel(width, maxVerbindungsA, height, knotenamount, knotenMinimumDistance, lineAmount, linemaximumDistance, node, LineG);	 //leitt alle kreationen ein hurensohn 

@@ -137,8 +137,10 @@ public class LevelCreator2 : MonoBehaviour {
 	
 		for (int x = 0; x < knotenAmount; x++) {	//eine for schlaufe für jeden knoten denn es erzeugen soll ist
 			bool minimumDistGood = false;
+			int schutzNloop = 0;
 			KnotenA [x] = new Knoten (node, 0, 0, x); //erschaffung des knotens selber
 			while (!minimumDistGood) {			//while schleife falls die distanz nicht passt
+				schutzNloop++;
 				minimumDistGood = true;
 				float tempx = (float)random.NextDouble() * width;		//erzeugt temporäre x und z wert
 				float tempz = (float)random.NextDouble() * height;
@@ -150,6 +152,11 @@ public class LevelCreator2 : MonoBehaviour {
 						minimumDistGood = false;		//fallsder test falsch ist... repeat
 					}
 				}		
+				// After 1000 tries the last spot is kept, so a field too small for the distance
+				// cannot hang.
+				if (schutzNloop > 1000) {
+					minimumDistGood = true;
+				}
 			}
 		}
 	}
@@ -212,13 +219,13 @@ public class LevelCreator2 : MonoBehaviour {
 
 
 		abgeFahren [0] = true;		//der erste knotenpunkt impliziert dass wir auf dem knotenpunkt stehen
-		// Set once any search gives up, and never reset, so later steps no longer count or record
-		// visits.
+		// Set when this step's search gives up, so the step is neither counted nor recorded.
 		bool erZeugen = false;
 
 		for (int x = 0; x < LineAmount; x++) {		//jede line soll einmal erstellt werden
 			
 			LAmount--;	//ist eine variable dazu da um aufeinmal nur noch die knotenpunkte sieht die für die übersprungenen zuständig sind.
+			erZeugen = false;
 
 			bool AmountGood = false;		//wird nochmal für eine bessere random veründerung gebraucht "hat den ganzen graphen mehr von der die zufällige mitte gezogen. if that makes sense"
 
@@ -234,6 +241,8 @@ public class LevelCreator2 : MonoBehaviour {
 					CreateLineGameobject (counter1, to);		//erstellt die zu der found ding passende line
 					VerbindungA [x] = new Line (counter1, to, lineG);	//erstellt die logik hinter dieser line 
 					KnotenD.Add (VerbindungA [x], 0);		//generiert kleine statistiken							
+					bisherigeVerbindungen [counter1]++;
+					bisherigeVerbindungen [to]++;
 				}
 				abgeFahren [to] = true;			//gebe zurück dass die found ding abgefahren wurde
 				counter1 = to;				//move zum nächsten counter1 der eins jetzt das found ding ist
@@ -253,7 +262,7 @@ public class LevelCreator2 : MonoBehaviour {
 					}
 					n++;		//erhöht eine loop funktion um viel loops in viel small steps loop aalll doooaaa loooooop
 					int to = 0;		//irgendein dude der später sagt wo verbindet ist ihm eigentlich scheißegal
-					if (n < nochNichtAbgefahren ()) {	//nizi sagt dass die loops n kleiner als die nochnichtabgefahren sind
+					if (n <= nochNichtAbgefahren ()) {	//nizi sagt dass die loops n kleiner als die nochnichtabgefahren sind
 						gibNochNichtAbgefahren (out to, n);
 					} else {				//oder sagt okidok ich will das steht bis zum schluuuusssss    
 						counterPasst = false;
@@ -263,7 +272,7 @@ public class LevelCreator2 : MonoBehaviour {
 
 					// Recent nodes are refused as targets so the path does not bounce back at
 					// once.
-					if (to == counter1 ||GleichnachziehListeInt(to) || KnotenD.ContainsKey (l) || maxVerbindungsA < bisherigeVerbindungen [to] ) {
+					if (to == counter1 ||GleichnachziehListeInt(to) || KnotenD.ContainsKey (l) || maxVerbindungsA <= bisherigeVerbindungen [to] ) {
 						AmountGood = false;
 					} else {
 						AmountGood = true;
@@ -272,6 +281,7 @@ public class LevelCreator2 : MonoBehaviour {
 						CreateLineGameobject (counter1, to);
 						abgeFahren [to] = true;
 						bisherigeVerbindungen [to]++;
+						bisherigeVerbindungen [counter1]++;
 						counter1 = to;
 					}
 				}
@@ -291,7 +301,7 @@ public class LevelCreator2 : MonoBehaviour {
 
 					Line l = new Line (counter1, to, lineG);
 
-					if (to == counter1 || GleichnachziehListeInt(to) || KnotenD.ContainsKey (l) || maxVerbindungsA < bisherigeVerbindungen [to] ) {
+					if (to == counter1 || GleichnachziehListeInt(to) || KnotenD.ContainsKey (l) || maxVerbindungsA <= bisherigeVerbindungen [to] ) {
 						AmountGood = false;
 					} else {
 						AmountGood = true;
@@ -303,6 +313,7 @@ public class LevelCreator2 : MonoBehaviour {
 
 						abgeFahren [to] = true;
 						bisherigeVerbindungen [to]++;
+						bisherigeVerbindungen [counter1]++;
 						counter1 = to;
 					}
 				}
@@ -357,7 +368,7 @@ public class LevelCreator2 : MonoBehaviour {
 		ZusatzStatic = zusatz;
 
 
-		LineG = (GameObject)Instantiate (LineGG);	// hilfsvariable um den refferenz errors gute warten zu lassen
+		LineG = LineGG;	// hilfsvariable um den refferenz errors gute warten zu lassen
 
 
 		CreateLevel(width, maxVerbindungsA, height, knotenamount, knotenMinimumDistance, lineAmount, linemaximumDistance, node, LineG);	 //leitt alle kreationen ein hurensohn 

@@ -91,7 +91,7 @@ public class LoadLevel : MonoBehaviour {
 
     public void backPressed() {
         colider.enabled = true;
-        settings.enabled = false;
+        settings.enabled = true;
         Standardca.enabled = true;
         InfoBox.enabled = false;
     }

@@ -48,7 +48,7 @@ public class MovePoints : MonoBehaviour {
 	}
 
 	public void moveNode(){	//gamerism command zum verschieben des aktiven knoten
-		if (Input.GetKey ("w")) {	//w gedrückt
+		if (Input.GetKey ("w") && Knopf != null) {	//w gedrückt
 			Rigidbody cloneRigidbody = Knopf.GetComponent<Rigidbody> ();
 			// Using the camera height as depth projects the mouse onto the y=0 plane for a
 			// top-down camera.

@@ -50,7 +50,7 @@ public class MovePoints2 : MonoBehaviour {
     }
 
     public void moveNode() {
-        if (Input.GetKey("w")) {
+        if (Input.GetKey("w") && Knopf != null) {
             Rigidbody r = Knopf.GetComponent<Rigidbody>();
             // Using the camera height as the depth projects the mouse onto the y = 0 plane when
             // the camera looks straight down.

@@ -77,8 +77,6 @@ public class OvervieReader : MonoBehaviour {
         {
             GameObject k = Instantiate(blackCircle);
             GameObject kw = Instantiate(whiteCircle);
-            // This extra line instance is never placed; the visible links come from createLines.
-            GameObject l = Instantiate(Line);
 
             k.name = i.ToString();
             k.transform.position = new Vector3(xmlL.KnotenL[i].Xpos, 0, xmlL.KnotenL[i].Zpos);
