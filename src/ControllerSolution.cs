@@ -610,6 +610,7 @@ public class ControllerSolution : MonoBehaviour
         {
             if (ö == level.LineL.Count)
             {
+                // After the last line there is no next one to light.
             }
             else if (level.LineL[ö].From > level.LineL[ö].To)
             {
