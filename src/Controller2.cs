@@ -506,32 +506,32 @@ public class Controller2 : MonoBehaviour
     /// </summary>
     public bool GleichNachziehListeInt(int x)
     {
-        bool smth = false;
+        bool gefunden = false;
         // Unlike GleichNachziehListeString, this starts at nachziehlänge-1, so the oldest trail
         // entry is not checked here.
         for(int i = nachziehlänge-1; i > -1; i--)
         {
             if (int.Parse(nachziehListe[i].name) == x)
             {
-                smth = true;
+                gefunden = true;
             }
         }
 
-        return smth;
+        return gefunden;
     }
 
     //Wird in verfärben benötigt
     public bool GleichNachziehListeString(string x)
     {
-        bool smth = false;
+        bool gefunden = false;
         for (int i = nachziehlänge; i > -1; i--)
         {
             if (x.Equals(nachziehListe[i].name))
             {
-                smth = true;
+                gefunden = true;
             }
         }
-        return smth;
+        return gefunden;
     }
 
     /// <summary>

@@ -76,7 +76,7 @@ public class ControllerSolution : MonoBehaviour
     /// <summary>
     /// Index into level.LineL of the line that must be traced next.
     /// </summary>
-    private int ö;
+    private int linienIndex;
     private XmlLevel level;
     /// <summary>
     /// Node the arrow points toward; it starts at 0, so the first line is oriented away from the
@@ -330,10 +330,10 @@ public class ControllerSolution : MonoBehaviour
         if (ersterGesetzt || int.Parse(col.name) == 0)
         {
             ersterGesetzt = true;
-            Debug.Log(col.name + "and" + level.LineL[ö].From + "and" + level.LineL[ö].To);
+            Debug.Log(col.name + "and" + level.LineL[linienIndex].From + "and" + level.LineL[linienIndex].To);
             // Only an endpoint of the current required line counts as a node; any other collider
             // is stored as line.
-            if (int.Parse(col.name) == level.LineL[ö].From || int.Parse(col.name) == level.LineL[ö].To)
+            if (int.Parse(col.name) == level.LineL[linienIndex].From || int.Parse(col.name) == level.LineL[linienIndex].To)
             {
                 Debug.Log("asdf");
                 if (erster == true)
@@ -380,15 +380,15 @@ public class ControllerSolution : MonoBehaviour
     {
         if (erster == false && zweiter == false)
         {
-            string ee = node1.name;
-            string ff = node2.name;
-            if (int.Parse(ee) > int.Parse(ff))
+            string node1Name = node1.name;
+            string node2Name = node2.name;
+            if (int.Parse(node1Name) > int.Parse(node2Name))
             {
-                vonZu = ee + "to" + ff;
+                vonZu = node1Name + "to" + node2Name;
             }
             else
             {
-                vonZu = ff + "to" + ee;
+                vonZu = node2Name + "to" + node1Name;
             }
             // A move counts only if the line exists, has not been traced, and node2 is not in the
             // trail; this stops an instant return along the same route.
@@ -441,8 +441,8 @@ public class ControllerSolution : MonoBehaviour
                 schauenObVerloren();
                 // The next required line is picked only after the end check and before the arrow
                 // is moved; after the last line there is none.
-                ö++;
-                if (ö < level.LineL.Count)
+                linienIndex++;
+                if (linienIndex < level.LineL.Count)
                 {
                     arrowBewegen();
                 }
@@ -465,27 +465,27 @@ public class ControllerSolution : MonoBehaviour
     /// </summary>
     public bool GleichNachziehListeInt(int x)
     {
-        bool jo = false;
+        bool gefunden = false;
         for (int i = nachziehlänge - 1; i > -1; i--)
         {
             if (int.Parse(nachziehListe[i].name) == x)
             {
-                jo = true;
+                gefunden = true;
             }
         }
-        return jo;
+        return gefunden;
     }
     public bool GleichNachziehListeString(string x)
     {
-        bool jo = false;
+        bool gefunden = false;
         for (int i = nachziehlänge; i > -1; i--)
         {
             if (x.Equals(nachziehListe[i].name))
             {
-                jo = true;
+                gefunden = true;
             }
         }
-        return jo;
+        return gefunden;
     }
     /// <summary>
     /// Shifts the trail back by one place and drops the oldest entry, then puts the newly reached
@@ -576,19 +576,19 @@ public class ControllerSolution : MonoBehaviour
 
         // The arrow points away from the node last reached; if the line's From is not that node,
         // the line is traced To to From.
-        if (level.LineL[ö].From == zulestzt)
+        if (level.LineL[linienIndex].From == zulestzt)
         {
-            zulestzt = level.LineL[ö].To;
-            from = GameObject.Find(level.LineL[ö].From.ToString());
-            to = GameObject.Find(level.LineL[ö].To.ToString());
+            zulestzt = level.LineL[linienIndex].To;
+            from = GameObject.Find(level.LineL[linienIndex].From.ToString());
+            to = GameObject.Find(level.LineL[linienIndex].To.ToString());
             arrow.transform.rotation = Quaternion.Euler(90, ((float)Math.Atan2(to.transform.position.x - from.transform.position.x, to.transform.position.z
                  - from.transform.position.z)) * 360 / (2 * Mathf.PI) + 90, 0);
         }
         else
         {
-            zulestzt = level.LineL[ö].From;
-            to = GameObject.Find(level.LineL[ö].From.ToString());
-            from = GameObject.Find(level.LineL[ö].To.ToString());
+            zulestzt = level.LineL[linienIndex].From;
+            to = GameObject.Find(level.LineL[linienIndex].From.ToString());
+            from = GameObject.Find(level.LineL[linienIndex].To.ToString());
             arrow.transform.rotation = Quaternion.Euler(90, ((float)Math.Atan2(to.transform.position.x - from.transform.position.x, to.transform.position.z
                  - from.transform.position.z)) * 360 / (2 * Mathf.PI) + 90, 0);
         }
@@ -608,20 +608,20 @@ public class ControllerSolution : MonoBehaviour
         // checks run.
         if (ersterGesetzt == true)
         {
-            if (ö == level.LineL.Count)
+            if (linienIndex == level.LineL.Count)
             {
                 // After the last line there is no next one to light.
             }
-            else if (level.LineL[ö].From > level.LineL[ö].To)
+            else if (level.LineL[linienIndex].From > level.LineL[linienIndex].To)
             {
 
-                string path = (level.LineL[ö].From + "to" + level.LineL[ö].To);
+                string path = (level.LineL[linienIndex].From + "to" + level.LineL[linienIndex].To);
                 GameObject.Find(path).GetComponent<Renderer>().material = shining;
             }
             else
             {
 
-                string path = (level.LineL[ö].To + "to" + level.LineL[ö].From);
+                string path = (level.LineL[linienIndex].To + "to" + level.LineL[linienIndex].From);
                 GameObject.Find(path).GetComponent<Renderer>().material = shining;
             }
 

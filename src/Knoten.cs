@@ -7,13 +7,13 @@ public class Knoten {
 
 	public float xPosition;		//alle werte sind als public deklariert um jede**r Entwickler**in die Benutzung zu ermöglichen
 	public float zPosition;
-	public GameObject bla;
+	public GameObject knotenG;
 
 
 	public Knoten(GameObject node, float xPos, float zPos, int number){
-		bla = (GameObject)Object.Instantiate (node);
+		knotenG = (GameObject)Object.Instantiate (node);
 		// The index as name is how lines and the save code find this node again.
-		bla.name = number.ToString ();
+		knotenG.name = number.ToString ();
 		xPosition = xPos;
 		zPosition = zPos;
 		positionR ();
@@ -22,7 +22,7 @@ public class Knoten {
 
 	public void positionR(){
 	
-		Rigidbody cloneRigidbody = bla.GetComponent<Rigidbody>();
+		Rigidbody cloneRigidbody = knotenG.GetComponent<Rigidbody>();
 		// Places the clone at height 0; the prefab needs a Rigidbody or this throws.
 		cloneRigidbody.transform.position = new Vector3 (xPosition, 0, zPosition);	
 	}

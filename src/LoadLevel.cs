@@ -63,9 +63,9 @@ public class LoadLevel : MonoBehaviour {
                         TextAsset xml = Resources.Load(path) as TextAsset;
                         StringReader reader = new StringReader(xml.text);
                         XmlSerializer serializer = new XmlSerializer(typeof(XmlLevel));
-                        XmlLevel persons = (XmlLevel)serializer.Deserialize(reader);
-                        KnopfAmount.text = "Nodes : " + persons.KnotenL.Count;
-                        LineAmount.text = "Lines : " + persons.LineL.Count;
+                        XmlLevel xlevel = (XmlLevel)serializer.Deserialize(reader);
+                        KnopfAmount.text = "Nodes : " + xlevel.KnotenL.Count;
+                        LineAmount.text = "Lines : " + xlevel.LineL.Count;
                         levelt.text = "Level " + colName;
                         colider.enabled = false;
                         settings.enabled = false;

@@ -29,12 +29,12 @@ public class MovePoints2 : MonoBehaviour {
         for (int i = 0; i < LevelCreator2.KnotenA.Length; i++)
         {
             
-            string eberal;
-            if (int.Parse(Knopf1.name) > i) { eberal = (Knopf1.name) + "to" + i; }
-            else { eberal = i+ "to" + (Knopf1.name); }
-            if (GameObject.Find(eberal))
+            string vonZu;
+            if (int.Parse(Knopf1.name) > i) { vonZu = (Knopf1.name) + "to" + i; }
+            else { vonZu = i+ "to" + (Knopf1.name); }
+            if (GameObject.Find(vonZu))
             {
-                GameObject l = GameObject.Find(eberal);
+                GameObject l = GameObject.Find(vonZu);
                 Rigidbody lr = l.GetComponent<Rigidbody>();
                 // Moving the line to the midpoint, turning it toward the other node and scaling
                 // its x to the distance keeps it spanning both nodes; a 3-by-4 offset gives length
