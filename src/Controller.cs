@@ -100,7 +100,7 @@ public class Controller : MonoBehaviour {
                 lost.enabled = false;
                 // Truncates to one decimal, e.g. 12.37 s becomes 12.3.
                 int a = (int)(time * 10f);
-                time = (float)a / 10f;
+                time = a / 10f;
                 TimeT.text = "Your Time : " + time + " sec.";
                 great.text = "Great!";
                 winanim.transform.position = node1.transform.position;
@@ -161,7 +161,6 @@ public class Controller : MonoBehaviour {
             if (erster)
             { node1 = col;
                 Renderer n1 = node1.GetComponent<Renderer>();
-                n1.material = black;
                 n1.material = black;
                 n1.GetComponent<Animation>().Play();
                 erster = false;

@@ -6,7 +6,6 @@ using System.Xml;                        // System.Xml adds the xml Component
 using System.Xml.Serialization;
 
 
-using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Advertisements;
 
@@ -347,7 +346,6 @@ public class Controller2 : MonoBehaviour
                     node1 = col;
                     Renderer node1r = node1.GetComponent<Renderer>();
                     node1r.material = black;
-                    node1r.material = black;
                     node1r.GetComponent<Animation>().Play();
                     erster = false;
 
@@ -486,7 +484,6 @@ public class Controller2 : MonoBehaviour
                 rend2s.GetComponent<Animation>().Play();
 
                 Renderer rendLine = GameObject.Find(vonZu).GetComponent<Renderer>();
-                Rigidbody nach = GameObject.Find(vonZu).GetComponent<Rigidbody>();
                 rendLine.material = black;
 
                 nachziehListeWeiterrücken();

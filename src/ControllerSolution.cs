@@ -342,7 +342,6 @@ public class ControllerSolution : MonoBehaviour
                     node1 = col;
                     Renderer r1 = node1.GetComponent<Renderer>();
                     r1.material = black;
-                    r1.material = black;
                     r1.GetComponent<Animation>().Play();
                     erster = false;
                 }
@@ -452,7 +451,6 @@ public class ControllerSolution : MonoBehaviour
                 r4.material = black;
                 r4.GetComponent<Animation>().Play();
                 Renderer r3 = GameObject.Find(vonZu).GetComponent<Renderer>();
-                Rigidbody lineBody = GameObject.Find(vonZu).GetComponent<Rigidbody>();
                 r3.material = black;
                 nachziehListeWeiterrücken();
                 linesAmount--;

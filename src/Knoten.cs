@@ -11,7 +11,7 @@ public class Knoten {
 
 
 	public Knoten(GameObject node, float xPos, float zPos, int number){
-		knotenG = (GameObject)Object.Instantiate (node);
+		knotenG = Object.Instantiate (node);
 		// The index as name is how lines and the save code find this node again.
 		knotenG.name = number.ToString ();
 		xPosition = xPos;

@@ -91,7 +91,7 @@ public class LevelCreator2 : MonoBehaviour {
 	public static void CreateLineGameobjectTester(int from, int to, out GameObject g){		//testet ob pos und rotation berechnung stimmt
 
 
-		g = (GameObject)Instantiate (LineG);	// die zu bearbeitende gameobject
+		g = Instantiate (LineG);	// die zu bearbeitende gameobject
 
 
 		Rigidbody cloneRigidbodyL = g.GetComponent<Rigidbody>();			
@@ -105,7 +105,7 @@ public class LevelCreator2 : MonoBehaviour {
 
 	public static void CreateLineGameobject(int from, int to){ //das selbige wie der tester nur gilt hier als funktion und nicht als methode. einfachheit am anfang am endeeeeeee....
 		
-		GameObject clone = (GameObject)Instantiate (LineG);	// die zu bearbeitende gameobject
+		GameObject clone = Instantiate (LineG);	// die zu bearbeitende gameobject
 
 
 		if (from > to) {
@@ -231,9 +231,8 @@ public class LevelCreator2 : MonoBehaviour {
 
 			if (nochNichtAbgefahren () > LAmount) {		//lines code wenn viele knotenpunkte übersprungen worden sind // test ob die übersprungenen knoten größer als die ausstehenden linien sind
 				Debug.Log("erster");
-				int tempo;						// eine variable fuer den fuer den gefundenen knotenpunkt
-				gibNochNichtAbgefahren (out tempo, 1);	//gibt an der wie vielte where not abgfahren da fragtt
-				int to = tempo;					//zuweisung der gefundenne knotenpunkt
+				int to;						// eine variable fuer den fuer den gefundenen knotenpunkt
+				gibNochNichtAbgefahren (out to, 1);	//gibt an der wie vielte where not abgfahren da fragtt
 				bool nachzieheInList = GleichnachziehListeInt (to);
 				// Skips only a line from a node to itself that is also recent; the node is still
 				// marked visited.

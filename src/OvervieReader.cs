@@ -27,16 +27,16 @@ public class OvervieReader : MonoBehaviour {
         float posX;
         if (x1 > x2)
         {
-            posX = (float)x2 + (float)distX;
+            posX = x2 + (float)distX;
 
         }
-        else { posX = (float)x1 + (float)distX; }
+        else { posX = x1 + (float)distX; }
         if (z1 > z2)
         {
-            posZ = (float)z2 + (float)distZ;
+            posZ = z2 + (float)distZ;
 
         }
-        else { posZ = (float)z1 + (float)distZ; }
+        else { posZ = z1 + (float)distZ; }
         Vector3 pos = new Vector3(posX, 0, posZ);
         return pos;
     }
