@@ -42,8 +42,6 @@ namespace UnityEngine
         public float r, g, b, a;
 
         public static Color red => new Color { r = 1, a = 1 };
-
-        public override string ToString() => string.Format(CultureInfo.InvariantCulture, "rgba({0},{1},{2},{3})", r, g, b, a);
     }
 
     public static class Screen
